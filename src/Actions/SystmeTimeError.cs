@@ -1,0 +1,13 @@
+namespace BelveNex.Plugins.SystemPlugin.Actions
+{
+    /// <summary>
+    /// System Time Errors
+    /// </summary>
+    public enum SystmeTimeError
+    {
+        /// <summary>
+        /// Server does not respond
+        /// </summary>
+        ServerNoRespond= 38012,
+    } 
+}

@@ -1,0 +1,44 @@
+using System.Text;
+using BelveNex.Plugins.Core.AmlBinding;
+using BelveNex.Plugins.Aml;
+using BelveNex.Plugins.Core;
+using BelveNex.Core.Repository;
+
+namespace BelveNex.Plugins.SystemPlugin.Binders.Registry
+{
+	/// <summary>
+	/// Holds the key path of the create-key action.
+	/// </summary>
+	public class CreateKeyBinder : GenericBinder
+	{
+		private const string PKey				= "Key";
+		private string _Key;
+
+		public CreateKeyBinder()
+		{
+			Key = string.Empty;
+		}
+
+		public string Key
+		{
+			get { return _Key; }
+			set { _Key = value; RaisePropertyChanged(PKey); }
+		}
+		/// <summary>
+		/// Throws when the key is null or empty; a key absent from the stored settings loads as
+		/// null.
+		/// </summary>
+		public string RKey { get { if (string.IsNullOrEmpty(Key)) throw new MissingRequiredParameterException(PKey); return Key; } }
+
+		public override void Load(AmlParam p, IContext context)
+		{
+			Key = p.GetString(PKey, null);
+		}
+
+		public override void Save(AmlParam p, IContext context)
+		{
+			p.Set(PKey, Key);
+		}
+
+	}
+}
