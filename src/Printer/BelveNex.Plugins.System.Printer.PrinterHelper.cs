@@ -1,5 +1,4 @@
 using BelveNex.Plugins.SystemPlugin.Actions;
-using BelveNex.Plugins.SystemPlugin.Printer.Win32;
 using BelveNex.Resources.Plugins.SystemPlugin;
 using System;
 using System.Collections;

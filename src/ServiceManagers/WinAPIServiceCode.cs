@@ -65,4 +65,36 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
         /// </summary>
         Critical = 3
     }
+
+    /// <summary>
+    /// The type of a service, as the service control manager takes it (bit flags).
+    /// </summary>
+    [System.Flags]
+    public enum WinAPIServiceType
+    {
+        /// <summary>
+        /// A device driver.
+        /// </summary>
+        KernelDriver = 0x1,
+
+        /// <summary>
+        /// A file system driver.
+        /// </summary>
+        FileSystemDriver = 0x2,
+
+        /// <summary>
+        /// A service that runs in its own process.
+        /// </summary>
+        Win32OwnProcess = 0x10,
+
+        /// <summary>
+        /// A service that shares a process with other services.
+        /// </summary>
+        Win32ShareProcess = 0x20,
+
+        /// <summary>
+        /// A service that can interact with the desktop.
+        /// </summary>
+        InteractiveProcess = 0x100
+    }
 }

@@ -1,6 +1,4 @@
 using System.Text;
-using BelveNex.Core.Attributes;
-using BelveNex.Core.Models;
 
 using BelveNex.Plugins.SystemPlugin.Actions;
 using BelveNex.Plugins.SystemPlugin.Binders.Computer;

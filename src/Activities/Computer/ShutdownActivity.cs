@@ -1,5 +1,3 @@
-using BelveNex.Core.Attributes;
-using BelveNex.Core.Models;
 
 using BelveNex.Plugins.SystemPlugin.Actions;
 using BelveNex.Plugins.SystemPlugin.Binders.Computer;

@@ -1,7 +1,5 @@
 using System.Text;
 
-using BelveNex.Core.Attributes;
-using BelveNex.Core.Models;
 
 using BelveNex.Plugins.SystemPlugin.Actions;
 

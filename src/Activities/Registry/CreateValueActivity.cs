@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 
-using BelveNex.Core.Attributes;
-using BelveNex.Core.Models;
 using BelveNex.Plugins.SystemPlugin.Actions;
 
 using R = BelveNex.Resources.Plugins.SystemPlugin.R;

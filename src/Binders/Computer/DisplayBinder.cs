@@ -2,8 +2,6 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
 {
     using BelveNex.Plugins;
     using BelveNex.Plugins.SystemPlugin.Display;
-    using BelveNex.Plugins.SystemPlugin.Properties;
-    using BelveNex.Plugins.ExecutionEngine;
     using Utilities;
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
 {
     using BelveNex.Plugins;
-    using BelveNex.Plugins.ExecutionEngine;
 
     /// <summary>
     /// The only option is Force, stored as a present-or-absent key.

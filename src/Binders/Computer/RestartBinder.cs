@@ -2,8 +2,6 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
 {
     using Actions;
     using BelveNex.Plugins;
-    using BelveNex.Plugins.SystemPlugin.Properties;
-    using BelveNex.Plugins.ExecutionEngine;
     using BelveNex.Utilities;
     using System;
 

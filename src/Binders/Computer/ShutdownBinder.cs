@@ -2,7 +2,6 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
 {
     using Actions;
     using BelveNex.Plugins;
-    using BelveNex.Plugins.ExecutionEngine;
     using BelveNex.Utilities;
     using System;
     /// <summary>

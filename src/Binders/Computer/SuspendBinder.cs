@@ -2,7 +2,6 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
 {
     using System;
     using BelveNex.Plugins;
-    using BelveNex.Plugins.ExecutionEngine;
     using Utilities;
     using Actions;
 

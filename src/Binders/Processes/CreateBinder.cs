@@ -1,10 +1,6 @@
 using System;
 using System.Text;
-using BelveNex.Plugins.Aml;
-using BelveNex.Plugins.Core;
-using BelveNex.Plugins.Core.AmlBinding;
 using BelveNex.Plugins.SystemPlugin.Actions.Processes;
-using BelveNex.Core.Repository;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
 {

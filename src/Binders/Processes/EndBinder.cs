@@ -1,12 +1,8 @@
 using System;
 using System.Drawing.Design;
-using BelveNex.Plugins.Aml;
-using BelveNex.Plugins.Core;
-using BelveNex.Plugins.Core.AmlBinding;
 using BelveNex.Plugins.SystemPlugin.Actions.Processes;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using BelveNex.Core.Repository;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
 {

@@ -2,11 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using System.Text;
 using System.ServiceProcess;
-using BelveNex.Plugins.Aml;
-using BelveNex.Plugins.Core;
-using BelveNex.Plugins.Core.AmlBinding;
 using BelveNex.Plugins.SystemPlugin.Actions.Processes;
-using BelveNex.Core.Repository;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
 {

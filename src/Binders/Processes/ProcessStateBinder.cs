@@ -1,10 +1,7 @@
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
-using BelveNex.Plugins.Aml;
-using BelveNex.Plugins.Core;
 using BelveNex.Plugins.SystemPlugin.Actions.Processes;
-using BelveNex.Core.Repository;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
 {

@@ -1,10 +1,6 @@
 using System.Text;
-using BelveNex.Plugins.Core.AmlBinding;
-using BelveNex.Plugins.Aml;
-using BelveNex.Plugins.Core;
 using BelveNex.Plugins.SystemPlugin.Actions;
 using Microsoft.Win32;
-using BelveNex.Core.Repository;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Registry
 {

@@ -1,8 +1,4 @@
 using System.Text;
-using BelveNex.Plugins.Core.AmlBinding;
-using BelveNex.Plugins.Aml;
-using BelveNex.Plugins.Core;
-using BelveNex.Core.Repository;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Registry
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text;
-using BelveNex.Plugins.SystemPlugin.Actions.Registry;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Registry
 {

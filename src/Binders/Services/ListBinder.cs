@@ -1,9 +1,4 @@
-using BelveNex.Common.PlugIns;
-using BelveNex.Common.Aml;
-using BelveNex.Common.Modules;
-using BelveNex.Common.Exceptions;
 using System.Data;
-using BelveNex.Common.Utilities;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Services
 {

@@ -1,7 +1,3 @@
-using BelveNex.Common.PlugIns;
-using BelveNex.Common.Aml;
-using BelveNex.Common.Modules;
-using BelveNex.Common.Exceptions;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Services
 {

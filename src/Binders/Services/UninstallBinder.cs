@@ -1,6 +1,3 @@
-using BelveNex.Common.PlugIns;
-using BelveNex.Common.Aml;
-using BelveNex.Common.Modules;
 
 namespace BelveNex.Plugins.SystemPlugin.Binders.Services
 {
