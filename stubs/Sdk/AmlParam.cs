@@ -59,9 +59,17 @@ namespace BelveNex.Plugins
             return new[] { "yes", "true", "1", "on" }.Any(v => v.Equals(value, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>
+        /// Without a default given, the default is the enum's first member.
+        /// </summary>
         public T GetEnum<T>(string name, bool required) where T : struct
         {
-            return GetEnum(name, default(T), required);
+            return GetEnum(name, (T)FirstMember(typeof(T)), required);
+        }
+
+        private static object FirstMember(Type type)
+        {
+            return type.GetFields(BindingFlags.Public | BindingFlags.Static)[0].GetValue(null);
         }
 
         public T GetEnum<T>(string name, T defaultValue) where T : struct
@@ -132,11 +140,12 @@ namespace BelveNex.Plugins
         }
 
         /// <summary>
-        /// An optional (not required) setting is left out when it is the enum's zero member.
+        /// An optional (not required) setting is left out when it is the enum's first member, the
+        /// default that reading the missing attribute gives.
         /// </summary>
         public void Set(string name, Enum value, bool required)
         {
-            if (!required && Convert.ToInt64(value) == 0) Set(name, (string)null);
+            if (!required && value.Equals(FirstMember(value.GetType()))) Set(name, (string)null);
             else Set(name, value);
         }
 

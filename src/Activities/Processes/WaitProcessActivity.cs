@@ -16,7 +16,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Processes
         HelpId = 1006305,
         CategoryResource = "CategoryState",
         KeywordsResource = "KeywordsProcessesWait")]
-    [Activity(Id = "wait", BinderType = typeof(ProcessStateBinder))]
+    [Activity(Id = "process", BinderType = typeof(ProcessStateBinder))]
     [LegacyActivity(ActionTag = "amwaitforprocess")]
     public class WaitProcessActivity : ActivityInfo
     {
