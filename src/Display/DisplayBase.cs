@@ -92,7 +92,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
             while (ret != 0)
             {
                 ret = GetSettings(ref dm, i++);
-                if (dm.dmBitsPerPel.ToString().Equals("32"))
+                if (ret != 0 && dm.dmBitsPerPel.ToString().Equals("32"))
                 {
                     myHeight.Add(dm.dmPelsHeight.ToString());
                 }
@@ -110,7 +110,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
             while (ret != 0)
             {
                 ret = GetSettings(ref dm, i++);
-                if (dm.dmBitsPerPel.ToString().Equals("32"))
+                if (ret != 0 && dm.dmBitsPerPel.ToString().Equals("32"))
                 {
                     myWidht.Add(dm.dmPelsWidth.ToString());
                 }
