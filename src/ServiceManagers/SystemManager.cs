@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
 using System.Management;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using BelveNex.Plugins.SystemPlugin.Actions;
 using BelveNex.Plugins.SystemPlugin.Actions.Processes;
 using BelveNex.Plugins.SystemPlugin.Actions.Services;
+using BelveNex.Resources.Plugins.SystemPlugin;
 
 namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
 {
@@ -37,6 +40,83 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             if (includeDevices)
                 OnPopulateDevices(services);
             return services;
+        }
+
+        /// <summary>
+        /// The state of a service, named by its name or its display name.
+        /// </summary>
+        public ServiceState GetServiceState(string serviceName)
+        {
+            return GetService(serviceName).State;
+        }
+
+        public void StartService(string serviceName)
+        {
+            StartService(GetService(serviceName));
+        }
+
+        /// <summary>
+        /// A service with running dependents is refused, unless they are to be stopped first, each
+        /// with its own.
+        /// </summary>
+        public void StopService(string serviceName, bool stopDependents)
+        {
+            Service service = GetService(serviceName);
+            var running = GetDependents(service).Where(d => !d.IsStoppingOrStopped).ToList();
+            if (running.Count > 0 && !stopDependents)
+                throw new ActivityException(ServicesError.ServiceHasRunningDependents, R.ErrorServiceHasRunningDependents);
+            foreach (Service dependent in running)
+                StopService(dependent.Name, true);
+            StopService(service);
+        }
+
+        public void PauseService(string serviceName)
+        {
+            PauseService(GetService(serviceName));
+        }
+
+        public void ResumeService(string serviceName)
+        {
+            ResumeService(GetService(serviceName));
+        }
+
+        public void UninstallService(string serviceName)
+        {
+            UninstallService(GetService(serviceName));
+        }
+
+        /// <summary>
+        /// The ids of the processes a name (with wildcards) matches; none is an error.
+        /// </summary>
+        private int[] FindProcesses(string processName)
+        {
+            int[] ids = GetProcessesByName(processName);
+            if (ids.Length == 0)
+                throw new ActivityException(E.ProcessNotFound, R.ErrorProcNotFound);
+            return ids;
+        }
+
+        public void EndProcesses(string processName, bool sendCloseFirst)
+        {
+            EndProcesses(sendCloseFirst, FindProcesses(processName));
+        }
+
+        public void SetProcessPriority(string processName, ProcessPriority priority)
+        {
+            SetProcessPriority(priority, FindProcesses(processName));
+        }
+
+        /// <summary>
+        /// The affinity is a processor mask, decimal or hexadecimal after 0x.
+        /// </summary>
+        public void SetProcessAffinity(string processName, string affinity)
+        {
+            int mask;
+            bool hex = affinity != null && affinity.StartsWith("0x", StringComparison.OrdinalIgnoreCase);
+            if (!(hex ? int.TryParse(affinity.Substring(2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out mask)
+                      : int.TryParse(affinity, NumberStyles.None, CultureInfo.InvariantCulture, out mask)))
+                throw new ActivityException(E.AffinityNotValid, R.ErrorAffinityNotValid);
+            SetActualProcessAffinity(mask, FindProcesses(processName));
         }
 
         protected abstract Service GetService(string serviceNameOrDisplayName);
