@@ -19,7 +19,7 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
         {
             foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "all-steps.aml")))
             {
-                if (line.Contains("\"print\"") || line.Contains("AMWMI")) continue;
+                if (line.Contains("AMWMI")) continue;
                 string[] first = Hosted.Describe(line);
                 string[] again = Hosted.Describe(first[1]);
                 Assert.Equal(first, again);

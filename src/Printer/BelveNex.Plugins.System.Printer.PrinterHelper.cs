@@ -61,6 +61,7 @@ namespace BelveNex.Plugins.SystemPlugin.Printer
 
                     process.StartInfo.UseShellExecute = true;
                     process.Start();
+                    process.WaitForExit();
                     exitCode = process.ExitCode;
                     process.Close(); //set the process close
                 }

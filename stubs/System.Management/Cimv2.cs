@@ -1,6 +1,6 @@
 // Stand-in for System.Management on Linux: the root\cimv2 classes the plug-in uses, on this
 // machine: Win32_Service over the service control manager (the stand-in library's advapi32),
-// Win32_Process over System.Diagnostics.
+// Win32_Process over System.Diagnostics, Win32_Printer over CUPS.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -29,6 +29,21 @@ namespace System.Management
         [DllImport("advapi32.dll", SetLastError = true)]
         private static extern int DeleteService(IntPtr service);
 
+        [DllImport("libcups.so.2")]
+        private static extern int cupsGetDests(out IntPtr dests);
+        [DllImport("libcups.so.2")]
+        private static extern void cupsFreeDests(int count, IntPtr dests);
+        [DllImport("libcups.so.2")]
+        private static extern IntPtr cupsGetOption(string name, int count, IntPtr options);
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct cups_dest_t
+        {
+            public IntPtr name, instance;
+            public int is_default, num_options;
+            public IntPtr options;
+        }
+
         private static readonly string[] States = { "Unknown", "Stopped", "Start Pending", "Stop Pending", "Running", "Continue Pending", "Pause Pending", "Paused" };
         private static readonly string[] StartModes = { "Boot", "System", "Automatic", "Manual", "Disabled" };
 
@@ -39,7 +54,9 @@ namespace System.Management
                 case "win32_service":
                     return ServiceController.GetServices().Concat(ServiceController.GetDevices()).Select(Service);
                 case "win32_process":
-                    return Process.GetProcesses().Select(ProcessObject);
+                    return Process.GetProcesses().Select(ProcessObject).Where(p => p != null).ToList();
+                case "win32_printer":
+                    return Printers();
                 default:
                     throw new ManagementException(ManagementStatus.InvalidClass, "Invalid class " + className);
             }
@@ -59,11 +76,23 @@ namespace System.Management
             return service;
         }
 
+        /// <summary>
+        /// Null for a process that ended since the list was taken.
+        /// </summary>
         private static ManagementObject ProcessObject(Process process)
         {
             var result = new ManagementObject("Win32_Process") { Key = process.Id.ToString() };
             result["ProcessId"] = (uint)process.Id;
-            result["Name"] = process.ProcessName;
+            try
+            {
+                result["Name"] = process.ProcessName;
+                result["ThreadCount"] = (uint)process.Threads.Count;
+                result["WorkingSetSize"] = (ulong)process.WorkingSet64;
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
             string path = null;
             try
             {
@@ -73,9 +102,51 @@ namespace System.Management
             {
             }
             result["ExecutablePath"] = path;
-            result["ThreadCount"] = (uint)process.Threads.Count;
-            result["WorkingSetSize"] = (ulong)process.WorkingSet64;
             return result;
+        }
+
+        /// <summary>
+        /// The CUPS destinations; a stopped queue reads as offline (status 7), one that rejects
+        /// jobs as working offline.
+        /// </summary>
+        private static List<ManagementObject> Printers()
+        {
+            var printers = new List<ManagementObject>();
+            IntPtr dests;
+            int count = cupsGetDests(out dests);
+            try
+            {
+                int size = Marshal.SizeOf(typeof(cups_dest_t));
+                for (int i = 0; i < count; i++)
+                {
+                    var dest = (cups_dest_t)Marshal.PtrToStructure(dests + i * size, typeof(cups_dest_t));
+                    Func<string, string> option = o => Marshal.PtrToStringAnsi(cupsGetOption(o, dest.num_options, dest.options)) ?? "";
+                    string name = Marshal.PtrToStringAnsi(dest.name);
+                    var printer = new ManagementObject("Win32_Printer") { Key = name };
+                    printer["Name"] = name;
+                    printer["DeviceID"] = name;
+                    printer["PortName"] = option("device-uri");
+                    printer["DriverName"] = option("printer-make-and-model");
+                    printer["Shared"] = option("printer-is-shared") == "true";
+                    printer["Queued"] = true;
+                    printer["Default"] = dest.is_default != 0;
+                    printer["WorkOffline"] = option("printer-is-accepting-jobs") == "false";
+                    printer["PrinterStatus"] = (ushort)(option("printer-state") == "5" ? 7 : option("printer-state") == "4" ? 4 : 3);
+                    printers.Add(printer);
+                }
+            }
+            finally
+            {
+                cupsFreeDests(count, dests);
+            }
+            return printers;
+        }
+
+        private static uint DeletePrinter(string name)
+        {
+            Process lpadmin = Process.Start(new ProcessStartInfo("lpadmin", "-x \"" + name + "\"") { UseShellExecute = false });
+            lpadmin.WaitForExit();
+            return lpadmin.ExitCode == 0 ? 0u : 8u;
         }
 
         private static string Unescape(string value)
@@ -130,6 +201,7 @@ namespace System.Management
                 case "win32_process.@setpriority":
                     return ProcessCall(key, process => process.PriorityClass = (ProcessPriorityClass)Convert.ToInt32(input["Priority"]));
                 case "win32_process.create": return CreateProcess(input, output);
+                case "win32_printer.@delete": return DeletePrinter(key);
                 default:
                     throw new ManagementException(ManagementStatus.InvalidMethod, "Invalid method " + method);
             }

@@ -11,6 +11,8 @@
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
+#include <spawn.h>
+#include <sys/wait.h>
 #include <unistd.h>
 
 /* shell32 FindExecutable: this machine has no file associations, so it answers as Windows does for
@@ -488,5 +490,39 @@ int GetServiceKeyNameA(intptr_t scm, const char *display, char *buffer, unsigned
     for (i = 0; display && i < serviceCount; i++)
         if (strcasecmp(services[i].display, display) == 0) return Copy(services[i].name, buffer, size);
     errno = ERROR_SERVICE_DOES_NOT_EXIST;
+    return 0;
+}
+
+/* winspool: printers are CUPS queues, changed through CUPS' lpadmin. */
+extern char **environ;
+
+static int Run(const char *const argv[])
+{
+    int status;
+    pid_t pid;
+    if (posix_spawnp(&pid, argv[0], NULL, NULL, (char *const *)argv, environ) != 0) return 0;
+    return waitpid(pid, &status, 0) == pid && WIFEXITED(status) && WEXITSTATUS(status) == 0;
+}
+
+int SetDefaultPrinter(const char *name)
+{
+    const char *argv[] = { "lpadmin", "-d", name, NULL };
+    if (name == NULL || *name == '\0') { errno = 1801; /* ERROR_INVALID_PRINTER_NAME */ return 0; }
+    if (Run(argv)) return 1;
+    errno = 1801;
+    return 0;
+}
+
+/* A connection to \\server\printer becomes the CUPS queue printer@server, which prints to the
+ * server's queue over IPP. */
+int AddPrinterConnection(const char *name)
+{
+    char server[256], printer[256], queue[600], uri[600];
+    const char *argv[] = { "lpadmin", "-p", queue, "-E", "-v", uri, "-m", "everywhere", NULL };
+    if (name == NULL || sscanf(name, "\\\\%255[^\\]\\%255s", server, printer) != 2) { errno = 1801; return 0; }
+    snprintf(queue, sizeof queue, "%s@%s", printer, server);
+    snprintf(uri, sizeof uri, "ipp://%s/printers/%s", server, printer);
+    if (Run(argv)) return 1;
+    errno = 1801;
     return 0;
 }
