@@ -13,9 +13,7 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
     /// <summary>
     /// Printers on CUPS (stubs/cups/start-cups): the default queue PDF, whose jobs cups-pdf writes
     /// into ~/PDF, and a queue of this class's own.
-    /// Printing starts and ends CUPS' filters, so these run apart from the process tests.
     /// </summary>
-    [Collection("services")]
     public class PrinterTests : IDisposable
     {
         readonly string queue = "Test" + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -12,7 +12,6 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
     /// Processes, local and remote, on processes the test starts itself: a copy of sleep under a
     /// name of its own. The remote name "labserver" is pointed at this machine.
     /// </summary>
-    [Collection("services")]
     public class ProcessTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "procs-" + Guid.NewGuid().ToString("N"));

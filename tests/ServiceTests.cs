@@ -13,7 +13,6 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
     /// Services, local and remote, on the service control manager stand-in, whose services this
     /// class writes into a file of its own. The remote name "labserver" is pointed at this machine.
     /// </summary>
-    [Collection("services")]
     public class ServiceTests : IDisposable
     {
         readonly string file = Path.GetTempFileName();
