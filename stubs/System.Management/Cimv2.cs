@@ -69,7 +69,6 @@ namespace System.Management
             service["Name"] = controller.ServiceName;
             service["DisplayName"] = controller.DisplayName;
             service["State"] = States[(int)controller.Status];
-            service["Started"] = controller.Status != ServiceControllerStatus.Stopped;
             service["ServiceType"] = (type & ServiceType.KernelDriver) != 0 ? "Kernel Driver"
                 : (type & ServiceType.FileSystemDriver) != 0 ? "File System Driver"
                 : (type & ServiceType.Win32ShareProcess) != 0 ? "Share Process" : "Own Process";
@@ -129,7 +128,6 @@ namespace System.Management
                     printer["DriverName"] = option("printer-make-and-model");
                     printer["Shared"] = option("printer-is-shared") == "true";
                     printer["Queued"] = true;
-                    printer["Default"] = dest.is_default != 0;
                     printer["WorkOffline"] = option("printer-is-accepting-jobs") == "false";
                     printer["PrinterStatus"] = (ushort)(option("printer-state") == "5" ? 7 : option("printer-state") == "4" ? 4 : 3);
                     printers.Add(printer);
