@@ -52,7 +52,7 @@ namespace System.Management
             switch (className.ToLowerInvariant())
             {
                 case "win32_service":
-                    return ServiceController.GetServices().Concat(ServiceController.GetDevices()).Select(Service);
+                    return ServiceController.GetServices().Select(Service);
                 case "win32_process":
                     return Process.GetProcesses().Select(ProcessObject).Where(p => p != null).ToList();
                 case "win32_printer":
