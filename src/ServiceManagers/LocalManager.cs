@@ -890,7 +890,11 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                 if (Context != null && Context.IsTaskAborting)
                     break;
 
-                procs.Add(GetProcessInfo(p));
+                try
+                {
+                    procs.Add(GetProcessInfo(p));
+                }
+                catch (InvalidOperationException) { } // Avoid the instance where an underlying process just ended while it was read
             }
 
             return procs;
