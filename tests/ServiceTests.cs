@@ -79,8 +79,11 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
 
             var remote = new StartBinder { UseRemote = true, RemoteMachine = "labserver", RemoteUsername = "admin@lab", RemotePassword = "pw" };
             Assert.Equal("lab", remote.RemoteDomain);
+            remote.RemoteUsername = "LAB\\admin";
+            Assert.Equal("admin", remote.RemoteUsername);
+            Assert.Equal("LAB", remote.RemoteDomain);
             remote.RebuildServiceList();
-            Assert.Equal(5, remote.ServiceList.Count);
+            Assert.Equal(4, remote.ServiceList.Count);
             remote.RemotePassword = " ";
             remote.RebuildServiceList();
             Assert.Empty(remote.ServiceList);

@@ -104,8 +104,9 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Services
                 String[] temp = value.Split(new char[]{'@', '\\'});
                 if (temp.Length == 2)
                 {
-                    _RemoteUsername = temp[0];
-                    RemoteDomain = temp[1];
+                    int user = value.Contains("\\") ? 1 : 0;
+                    _RemoteUsername = temp[user];
+                    RemoteDomain = temp[1 - user];
                 }
                 else
                 {
