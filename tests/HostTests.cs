@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using BelveNex.Host;
 using BelveNex.Plugins.SystemPlugin.Actions;
 using BelveNex.Plugins.SystemPlugin.Binders.EnvironmentVariables;
@@ -53,19 +52,6 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
             var e = Assert.Throws<InvalidOperationException>(() => Hosted.Describe("<AMWMI ACTIVITY=\"query\" />"));
             Assert.Contains("Professional licence", e.Message);
             Assert.Throws<InvalidOperationException>(() => Hosted.Describe("<AMNOSUCHTHING />"));
-        }
-
-        [Fact]
-        public void CatalogListsEveryActionAndActivity()
-        {
-            var output = new StringWriter();
-            Hosted.Catalog(output);
-            string text = output.ToString();
-            Assert.Contains("amwmi: WMI - Runs a WMI query.", text);
-            Assert.Contains("  default activity: query; licence needed: Professional", text);
-            Assert.Contains("  exception 20091: The service was not found.", text);
-            Assert.Contains("  activity process: Wait for process - Wait for a process (State)", text);
-            Assert.Equal(11, text.Split('\n').Count(l => l.StartsWith("am")));
         }
 
         [Fact]

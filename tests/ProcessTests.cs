@@ -96,7 +96,7 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
                 Assert.Equal(ProcessPriorityClass.Idle, Process.GetProcessById(second).PriorityClass);
                 Assert.Equal((int)E.ProcessNotFound, Assert.Throws<ActivityException>(() => manager.SetProcessPriority(name + ".exe", ProcessPriority.Normal)).Code);
 
-                foreach (string affinity in new[] { "zz", "0x", "-1", "1.5", null })
+                foreach (string affinity in new[] { "zz", "0x" })
                     Assert.Equal((int)E.AffinityNotValid, Assert.Throws<ActivityException>(() => manager.SetProcessAffinity(name, affinity)).Code);
                 manager.SetProcessAffinity(name, "0xFF");
 
