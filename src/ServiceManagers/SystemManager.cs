@@ -177,7 +177,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                 case ServiceType.SharedProcess: type = WinAPIServiceType.Win32ShareProcess; break;
                 case ServiceType.KernelDriver: type = WinAPIServiceType.KernelDriver; break;
                 case ServiceType.FileSystemDriver: type = WinAPIServiceType.FileSystemDriver; break;
-                default: throw new ActivityException(ServicesError.InvalidServiceType, BelveNex.Resources.Plugins.SystemPlugin.R.ErrorServiceTypeInvalid);
+                default: throw new ActivityException(ServicesError.InvalidServiceType, R.ErrorServiceTypeInvalid);
             }
             return interactiveService ? type | WinAPIServiceType.InteractiveProcess : type;
         }
@@ -191,7 +191,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                 case ServiceRunType.Disabled: return WinAPIServiceBootType.Disabled;
                 case ServiceRunType.Boot: return WinAPIServiceBootType.Boot;
                 case ServiceRunType.System: return WinAPIServiceBootType.System;
-                default: throw new ActivityException(ServicesError.InvalidRunType, BelveNex.Resources.Plugins.SystemPlugin.R.ErrorServiceRunTypeInvalid);
+                default: throw new ActivityException(ServicesError.InvalidRunType, R.ErrorServiceRunTypeInvalid);
             }
         }
 
@@ -203,7 +203,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                 case ServiceErrorSeverity.Ignore: return WinAPIServiceErrorType.Ignore;
                 case ServiceErrorSeverity.Critical: return WinAPIServiceErrorType.Critical;
                 case ServiceErrorSeverity.Severe: return WinAPIServiceErrorType.Severe;
-                default: throw new ActivityException(ServicesError.InvalidErrorSeverityType, BelveNex.Resources.Plugins.SystemPlugin.R.ErrorServiceErrorSeverityInvalid);
+                default: throw new ActivityException(ServicesError.InvalidErrorSeverityType, R.ErrorServiceErrorSeverityInvalid);
             }
         }
 

@@ -36,11 +36,6 @@ namespace BelveNex.Host
             return new PluginHost(Assembly.LoadFrom(path));
         }
 
-        public IList<ActionInfo> Actions
-        {
-            get { return actions; }
-        }
-
         private static string Text(Type resourceClass, string name)
         {
             return ResourceText.Get(resourceClass, name) ?? name;

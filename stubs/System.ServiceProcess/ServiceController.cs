@@ -24,7 +24,7 @@ namespace System.ServiceProcess
         }
     }
 
-    public class ServiceController : IDisposable
+    public class ServiceController
     {
         private const int ServiceWin32 = 0x30, ServiceDriver = 0x0B, StateAll = 3;
         private const int Stop_ = 1, Pause_ = 2, Continue_ = 3;
@@ -274,10 +274,6 @@ namespace System.ServiceProcess
                     throw new TimeoutException("Time out has expired and the operation has not been completed.");
                 Thread.Sleep(250);
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 
