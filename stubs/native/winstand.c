@@ -30,12 +30,13 @@ intptr_t FindExecutable(const char *file, const char *directory, char *result)
         snprintf(path, sizeof path, "%s/%s", directory, file);
     else
         snprintf(path, sizeof path, "%s", file);
-    if (stat(path, &info) == 0 && S_ISREG(info.st_mode) && access(path, X_OK) == 0)
+    if (stat(path, &info) != 0) return 2;
+    if (S_ISREG(info.st_mode) && access(path, X_OK) == 0)
     {
         if (result) snprintf(result, 260, "%s", path); /* MAX_PATH */
         return 33;
     }
-    return access(path, F_OK) == 0 ? 31 : 2;
+    return 31;
 }
 
 /* user32: one display adapter with a small table of modes and a current mode. The DEVMODE and
