@@ -77,12 +77,6 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
             Assert.Equal(new[] { viewer, plain }, Resolve(plain));
             var e = Assert.Throws<ActivityException>(() => Resolve(orphan));
             Assert.Equal((int)RunError.CannotFindFile, e.Code);
-
-            // The shell answers a file that may be executed with the file itself, and the code
-            // appends the document to that answer.
-            string program = File("work/program");
-            System.Diagnostics.Process.Start("/bin/chmod", "+x " + program).WaitForExit();
-            Assert.Equal(new[] { program + " " + program, null }, Resolve(program));
         }
 
         [Fact]

@@ -12,31 +12,22 @@
 #include <stdio.h>
 #include <string.h>
 #include <spawn.h>
-#include <sys/stat.h>
 #include <sys/wait.h>
 #include <unistd.h>
 
-/* shell32 FindExecutable: this machine has no file associations. A file that may be executed is
- * its own program, as the shell answers for an executable; any other file is answered as Windows
- * does for a file without an association: SE_ERR_FNF (2) when it is missing, else SE_ERR_NOASSOC
- * (31), and an empty result. */
+/* shell32 FindExecutable: this machine has no file associations, so it answers as Windows does for
+ * a file without one: SE_ERR_FNF (2) when the file is missing, else SE_ERR_NOASSOC (31), and an
+ * empty result. */
 intptr_t FindExecutable(const char *file, const char *directory, char *result)
 {
     char path[PATH_MAX];
-    struct stat info;
     if (result) result[0] = '\0';
     if (file == NULL) return 2;
     if (file[0] != '/' && directory != NULL && directory[0] != '\0')
         snprintf(path, sizeof path, "%s/%s", directory, file);
     else
         snprintf(path, sizeof path, "%s", file);
-    if (stat(path, &info) != 0) return 2;
-    if (S_ISREG(info.st_mode) && access(path, X_OK) == 0)
-    {
-        if (result) snprintf(result, 260, "%s", path); /* MAX_PATH */
-        return 33;
-    }
-    return 31;
+    return access(path, F_OK) == 0 ? 31 : 2;
 }
 
 /* user32: one display adapter with a small table of modes and a current mode. The DEVMODE and
