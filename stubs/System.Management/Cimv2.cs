@@ -64,9 +64,10 @@ namespace System.Management
 
         private static ManagementObject Service(ServiceController controller)
         {
-            var service = new ManagementObject("Win32_Service") { Key = controller.ServiceName };
+            string name = controller.ServiceName;
+            var service = new ManagementObject("Win32_Service") { Key = name };
             ServiceType type = controller.ServiceType;
-            service["Name"] = controller.ServiceName;
+            service["Name"] = name;
             service["DisplayName"] = controller.DisplayName;
             service["State"] = States[(int)controller.Status];
             service["ServiceType"] = (type & ServiceType.KernelDriver) != 0 ? "Kernel Driver"
@@ -252,7 +253,7 @@ namespace System.Management
         private static uint CreateService(ManagementBaseObject input)
         {
             int type = Convert.ToInt32(input["ServiceType"]);
-            if (input.Values.ContainsKey("DesktopInteract") && Convert.ToBoolean(input["DesktopInteract"])) type |= 0x100;
+            if (Convert.ToBoolean(input["DesktopInteract"])) type |= 0x100;
             int start = Array.FindIndex(StartModes, m => m.Equals(Convert.ToString(input["StartMode"]), StringComparison.OrdinalIgnoreCase));
             if (start < 0) return 21; // invalid parameter
             IntPtr scm = OpenSCManager(null, null, 0xF003F);
@@ -261,7 +262,7 @@ namespace System.Management
             {
                 IntPtr service = CreateService(scm, (string)input["Name"], (string)input["DisplayName"], 0xF01FF, type, start,
                     Convert.ToInt32(input["ErrorControl"]), (string)input["PathName"], null, IntPtr.Zero, null,
-                    input.Values.ContainsKey("StartName") ? (string)input["StartName"] : null, null);
+                    (string)input["StartName"], null);
                 if (service == IntPtr.Zero) return Code(Marshal.GetLastWin32Error());
                 CloseServiceHandle(service);
                 return 0;
@@ -306,7 +307,7 @@ namespace System.Management
             var start = new ProcessStartInfo(parts.Groups[1].Success ? parts.Groups[1].Value : parts.Groups[2].Value, parts.Groups[3].Value)
             {
                 UseShellExecute = false,
-                WorkingDirectory = input.Values.ContainsKey("CurrentDirectory") ? (string)input["CurrentDirectory"] ?? "" : ""
+                WorkingDirectory = (string)input["CurrentDirectory"] ?? ""
             };
             Process process;
             try
@@ -317,8 +318,8 @@ namespace System.Management
             {
                 return 9;
             }
-            var startup = input.Values.ContainsKey("ProcessStartupInformation") ? input["ProcessStartupInformation"] as ManagementBaseObject : null;
-            if (startup != null && startup.Values.ContainsKey("PriorityClass"))
+            var startup = input["ProcessStartupInformation"] as ManagementBaseObject;
+            if (startup != null && startup["PriorityClass"] != null)
                 process.PriorityClass = (ProcessPriorityClass)Convert.ToInt32(startup["PriorityClass"]);
             output["ProcessId"] = (uint)process.Id;
             return 0;
