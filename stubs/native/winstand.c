@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Windows libraries the plug-in calls (shell32, and later user32, advapi32 and
+ * Stand-in for the Windows libraries the plug-in calls (shell32, user32, advapi32 and
  * winspool), for Linux only: the plug-in's .dll.config maps those DLL names here under Mono.
  * Strings arrive as UTF-8 (Mono's marshalling of ANSI strings).
  */
