@@ -39,6 +39,10 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
             Assert.Equal("Shut down computer \"srv\", prompting the user",
                 Sentence("<AMCOMPUTER ACTIVITY=\"shutdown\" COMPUTER=\"srv\" PROMPT=\"YES\" />"));
             Assert.Equal("Shut down the computer", Sentence("<AMCOMPUTER ACTIVITY=\"shutdown\" />"));
+            Assert.Equal("Restart computer \"srv\", prompting the user with \"Save {work}\"",
+                Sentence("<AMCOMPUTER ACTIVITY=\"restart\" COMPUTER=\"srv\" PROMPT=\"YES\" MESSAGE=\"Save {work}\" />"));
+            Assert.Equal("Shut down computer \"srv\", prompting the user with \"Save {0}\"",
+                Sentence("<AMCOMPUTER ACTIVITY=\"shutdown\" COMPUTER=\"srv\" PROMPT=\"YES\" MESSAGE=\"Save {0}\" />"));
             Assert.Equal("Suspend the computer, waking after 10 Minutes", Sentence("<AMCOMPUTER ACTIVITY=\"suspend\" WAKEDELAY=\"10\" MEASURE=\"minutes\" />"));
             Assert.Equal("Suspend the computer, waking at 12:30:05 AM", Sentence("<AMCOMPUTER ACTIVITY=\"suspend\" WAKETIME=\"003005\" />"));
             Assert.Equal("Hibernate the computer, waking at 1:38:30 PM unless that time has passed, forcefully",

@@ -65,9 +65,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
 			//Fix for 10.7 
 			if (strTagline.Contains("AMSETDATEANDTIME"))
 			{
-				// When both old names appear, this replace starts again from the original line and
-				// drops the AMSESSION rewrite made above.
-				strResult = strTagline.Replace("AMSETDATEANDTIME", "AMCOMPUTER ACTIVITY=\"system_time\"");
+				strResult = (string.IsNullOrEmpty(strResult) ? strTagline : strResult).Replace("AMSETDATEANDTIME", "AMCOMPUTER ACTIVITY=\"system_time\"");
 			}
 
 			// An empty result means neither old name matched, so the line is returned unchanged.

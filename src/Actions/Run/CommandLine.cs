@@ -147,7 +147,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
                 {
                     // With an empty parameter, a quoted placeholder such as "%1" is removed along
                     // with its quotes (4 characters), so no empty "" argument is left behind.
-                    if (string.IsNullOrEmpty(parameter) && command.IndexOf("\"" + str + "\"") == length - 1)
+                    if (string.IsNullOrEmpty(parameter) && command.IndexOf("\"" + str + "\"", StringComparison.InvariantCultureIgnoreCase) == length - 1)
                     {
                         command = command.Remove(length - 1, 4);
                     }
@@ -156,7 +156,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
                         // If the parameter is already quoted and the placeholder sits inside
                         // quotes, the parameter's own quotes are dropped to avoid doubling them.
                         // For example, "%1" with "a b" becomes "a b", not ""a b"".
-                        if (!string.IsNullOrEmpty(parameter) && parameter.StartsWith("\"") && (parameter.EndsWith("\"") && command.IndexOf("\"" + str + "\"") == length - 1))
+                        if (!string.IsNullOrEmpty(parameter) && parameter.StartsWith("\"") && (parameter.EndsWith("\"") && command.IndexOf("\"" + str + "\"", StringComparison.InvariantCultureIgnoreCase) == length - 1))
                             parameter = parameter.Substring(1, Math.Max(parameter.Length - 2, 0));
                         command = command.Remove(length, 2);
                         command = command.Insert(length, parameter);

@@ -53,7 +53,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Computer
                     }
                     if (!string.IsNullOrEmpty(binder.Message))
                     {
-                        builder.AppendFormat(string.Format(R.ActivitySDrestartLogoffmessage, binder.Message));
+                        builder.Append(string.Format(R.ActivitySDrestartLogoffmessage, binder.Message));
                     }
                 }
             }

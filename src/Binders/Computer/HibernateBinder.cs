@@ -170,7 +170,7 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
                 // Two-digit HH, MM and SS fields. For example, 133830 means 13:38:30. Text shorter
                 // than six characters or non-numeric throws.
                 var result = p.GetString(PExpressionValue); //example 133830
-                var nowDate = new DateTime();
+                var nowDate = DateTime.Now;
                 var hour = Convert.ToInt32(result.Substring(0, 2));
                 var minute = Convert.ToInt32(result.Substring(2, 2));
                 var second = Convert.ToInt32(result.Substring(4, 2));

@@ -172,7 +172,7 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Computer
                 // HHMMSS is split into two-digit fields. For example, 133830 gives 13:38:30.
                 // Shorter or non-numeric text throws here.
                 var result = p.GetString(PExpressionValue); //example 133830
-                var nowDate = new DateTime();
+                var nowDate = DateTime.Now;
                 var hour = Convert.ToInt32(result.Substring(0, 2));
                 var minute = Convert.ToInt32(result.Substring(2, 2));
                 var second = Convert.ToInt32(result.Substring(4, 2));
