@@ -84,6 +84,9 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
             Assert.Equal("LAB", remote.RemoteDomain);
             remote.RebuildServiceList();
             Assert.Equal(4, remote.ServiceList.Count);
+            var saved = new Plugins.AmlParam("<AMSERVICES />");
+            remote.Save(saved, null);
+            Assert.Equal("<AMSERVICES REMOTEMACHINE=\"labserver\" REMOTEDOMAIN=\"LAB\" REMOTEUSERNAME=\"admin\" />", saved.ToString());
             remote.RemotePassword = " ";
             remote.RebuildServiceList();
             Assert.Empty(remote.ServiceList);

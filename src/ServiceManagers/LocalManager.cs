@@ -676,11 +676,13 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             if (path == null || !File.Exists(path))
                 throw new ActivityException(RunError.CannotFindFile, R.ErrorRunCannotFindFile_f, executable);
 
-            var proc = Process.Start(startInfo);
-            // Priority is set after the process has started, so it briefly runs at the default
-            // class.
-            proc.PriorityClass = (ProcessPriorityClass)priority;
-            return proc.Id;
+            using (var proc = Process.Start(startInfo))
+            {
+                // Priority is set after the process has started, so it briefly runs at the default
+                // class.
+                proc.PriorityClass = (ProcessPriorityClass)priority;
+                return proc.Id;
+            }
         }
 
         /// <summary>
@@ -895,6 +897,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                     procs.Add(GetProcessInfo(p));
                 }
                 catch (InvalidOperationException) { } // Avoid the instance where an underlying process just ended while it was read
+                finally { p.Dispose(); }
             }
 
             return procs;

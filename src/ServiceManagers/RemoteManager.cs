@@ -167,7 +167,11 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
 
                 throw;
             }
-            return (uint)outParams["ReturnValue"];	
+            // A nonzero WMI status is a failure: 2 is access denied.
+            uint result = (uint)outParams["ReturnValue"];
+            if (0 != result)
+                throw new ActivityException(2 == result ? E.ProcessAccessDenied : E.ProcessError, 2 == result ? Resources.Plugins.SystemPlugin.R.ErrorProcAccessDenied : Resources.Plugins.SystemPlugin.R.ErrorProcInfoError);
+            return result;
 		}
 
 		public override void Connect()
@@ -293,31 +297,34 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
 
         protected override Service GetService(string serviceNameOrDisplayName)
         {
-            var query = new ManagementObjectSearcher(mScope, new ObjectQuery(string.Format(SelectServiceQuery, EscapeWql(serviceNameOrDisplayName))));
-            var results = query.Get();
-            if (results.Count <= 0)
-                throw new ActivityException(ServicesError.ServiceNotFound, Resources.Plugins.SystemPlugin.R.ErrorServiceNotFound);
-
-            // Ambiguity between one service's name and another's display name is an error rather
-            // than a silent pick.
-            if (results.Count > 1)
-                throw new InvalidOperationException("Multiple matching services");
-
-            foreach (ManagementObject result in results)
+            using (var query = new ManagementObjectSearcher(mScope, new ObjectQuery(string.Format(SelectServiceQuery, EscapeWql(serviceNameOrDisplayName)))))
+            using (var results = query.Get())
             {
-                return GetService(result);
+                if (results.Count <= 0)
+                    throw new ActivityException(ServicesError.ServiceNotFound, Resources.Plugins.SystemPlugin.R.ErrorServiceNotFound);
+
+                // Ambiguity between one service's name and another's display name is an error rather
+                // than a silent pick.
+                if (results.Count > 1)
+                    throw new InvalidOperationException("Multiple matching services");
+
+                foreach (ManagementObject result in results)
+                {
+                    return GetService(result);
+                }
             }
             throw new InvalidOperationException();
         }
 
 		protected override IEnumerable<Service> GetDependents(Service service)
 		{
-			var dependencyQuery = new ManagementObjectSearcher(mScope, new ObjectQuery(string.Format(FindDependenciesQuery, EscapeWql(service.Name))));
-			var dependentResults = dependencyQuery.Get();
-
 			var dependentServices = new List<Service>();
-			foreach (ManagementObject dependentResult in dependentResults)
-				dependentServices.Add(GetService(dependentResult));
+			using (var dependencyQuery = new ManagementObjectSearcher(mScope, new ObjectQuery(string.Format(FindDependenciesQuery, EscapeWql(service.Name)))))
+			using (var dependentResults = dependencyQuery.Get())
+			{
+				foreach (ManagementObject dependentResult in dependentResults)
+					dependentServices.Add(GetService(dependentResult));
+			}
 
 			return dependentServices;
 		}
@@ -362,17 +369,19 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
 
 		protected override void OnPopulateServices(IList<Service> services)
 		{
-			var query = new ManagementObjectSearcher(mScope, new ObjectQuery(SelectAllServicesQuery));
-			var results = query.Get();
-			foreach (ManagementObject result in results)
+			using (var query = new ManagementObjectSearcher(mScope, new ObjectQuery(SelectAllServicesQuery)))
 			{
-				if (null != Context)
+				var results = query.Get();
+				foreach (ManagementObject result in results)
 				{
-					// With a context, a failure on one service (such as an unknown state) is
-					// handled by Muffle so the rest of the list can still be built.
-					Context.Muffle(delegate { services.Add(GetService(result)); });
+					if (null != Context)
+					{
+						// With a context, a failure on one service (such as an unknown state) is
+						// handled by Muffle so the rest of the list can still be built.
+						Context.Muffle(delegate { services.Add(GetService(result)); });
+					}
+					else services.Add(GetService(result));
 				}
-				else services.Add(GetService(result));
 			}
 		}
 

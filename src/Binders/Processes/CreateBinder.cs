@@ -62,8 +62,8 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
       }
 
       /// <summary>
-      /// Throws for a blank required value; the name must match a Param constant of this class,
-      /// e.g. "Executable" finds ParamExecutable.
+      /// Throws for a blank required value, named by the Param constant of this class that matches,
+      /// e.g. "Executable" finds ParamExecutable; with none, the value is returned.
       /// </summary>
       public override string RFilter(string value, string name)
       {
@@ -76,6 +76,9 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
             Type binderType = typeof(CreateBinder);
 
             System.Reflection.FieldInfo fi = binderType.GetField(name1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+
+            if (fi == null)
+               return value;
 
             // Reading a static field ignores the object passed, so fi.Name only fills a required
             // argument.

@@ -65,7 +65,7 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
 
       /// <summary>
       /// Rejects a blank value for a required setting, naming the setting by the constant called
-      /// "Param" plus the given name; a name with no such constant has no field to read.
+      /// "Param" plus the given name; a name with no such constant lets the value through.
       /// </summary>
       public override string RFilter(string value, string name)
       {
@@ -80,6 +80,9 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
             Type binderType = typeof(GetInfoBinder);
 
             System.Reflection.FieldInfo fi = binderType.GetField(name1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+
+            if (fi == null)
+               return value;
 
             // Reading a static field ignores the object passed, so fi.Name here only fills a
             // required argument.

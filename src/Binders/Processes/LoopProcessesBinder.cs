@@ -116,8 +116,8 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
       #endregion
 
       /// <summary>
-      /// Throws for a blank required value; the name must match a Param constant here, and all of
-      /// these are private, which the NonPublic flag covers.
+      /// Throws for a blank required value, named by the Param constant here that matches (all of
+      /// these are private, which the NonPublic flag covers); with none, the value is returned.
       /// </summary>
       public override string RFilter(string value, string name)
       {
@@ -130,6 +130,9 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
             Type binderType = typeof(LoopProcessesBinder);
 
             System.Reflection.FieldInfo fi = binderType.GetField(name1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+
+            if (fi == null)
+               return value;
 
             throw new MissingRequiredParameterException(fi.GetValue(fi.Name).ToString());
          }

@@ -215,9 +215,10 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Services
                 p.Set(PRemoteMachine, RemoteMachine);
                 p.Set(PRemoteDomain, RemoteDomain);
                 p.Set(PRemoteUsername, RemoteUsername);
-                // The remote password is always written encrypted; this line needs a non-null
-                // context even though the check above allows null.
-                p.Set(PRemotePassword, context.Encrypt(RemotePassword));
+                // The remote password is written encrypted, so only when there is a context to
+                // encrypt it with.
+                if (context != null)
+                    p.Set(PRemotePassword, context.Encrypt(RemotePassword));
             }
         }
         #endregion
