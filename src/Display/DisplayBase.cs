@@ -217,6 +217,8 @@ namespace BelveNex.Plugins.SystemPlugin.Display
             public string DeviceName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
             public string DeviceString;
+            [MarshalAs(UnmanagedType.U4)]
+            public int StateFlags;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
             public string DeviceID;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
