@@ -60,9 +60,12 @@ namespace BelveNex.Plugins.SystemPlugin.Printer
                     process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
                     process.StartInfo.UseShellExecute = true;
-                    process.Start();
-                    process.WaitForExit();
-                    exitCode = process.ExitCode;
+                    // The shell may hand the file to a program already running and start none.
+                    if (process.Start())
+                    {
+                        process.WaitForExit();
+                        exitCode = process.ExitCode;
+                    }
                     process.Close(); //set the process close
                 }
             }
@@ -118,8 +121,8 @@ namespace BelveNex.Plugins.SystemPlugin.Printer
         /// <param name="e"></param>
         static void prnDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
-            Font fontToPrint = new Font(FontFamily.GenericSerif, 10); //Specifing the Font family and Size
-            e.Graphics.DrawString(prnData, fontToPrint, Brushes.Black, 0f, 0f);
+            using (Font fontToPrint = new Font(FontFamily.GenericSerif, 10)) //Specifing the Font family and Size
+                e.Graphics.DrawString(prnData, fontToPrint, Brushes.Black, 0f, 0f);
         }
 
 
@@ -174,15 +177,16 @@ namespace BelveNex.Plugins.SystemPlugin.Printer
             objMgmtScope.Connect();
             SelectQuery objSelectQuery = new SelectQuery();
             objSelectQuery.QueryString = "SELECT * FROM Win32_Printer WHERE Name = '" + sPrinterName.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
-            ManagementObjectSearcher objMgmtSearcher = new ManagementObjectSearcher(objMgmtScope, objSelectQuery);
-
-            ManagementObjectCollection printerCollection = objMgmtSearcher.Get();
-            if (printerCollection.Count != 0)
+            using (ManagementObjectSearcher objMgmtSearcher = new ManagementObjectSearcher(objMgmtScope, objSelectQuery))
+            using (ManagementObjectCollection printerCollection = objMgmtSearcher.Get())
             {
-                foreach (ManagementObject printer in printerCollection)
+                if (printerCollection.Count != 0)
                 {
-                    printer.Delete();
-                    return true;
+                    foreach (ManagementObject printer in printerCollection)
+                    {
+                        printer.Delete();
+                        return true;
+                    }
                 }
             }
             return false;
@@ -235,6 +239,9 @@ namespace BelveNex.Plugins.SystemPlugin.Printer
         static void wb_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             WebBrowser browser = (WebBrowser)sender;
+            // A page with frames completes once a frame; it is printed when the whole page is.
+            if (browser.ReadyState != WebBrowserReadyState.Complete)
+                return;
             browser.Print();
             browser.Dispose();
         }

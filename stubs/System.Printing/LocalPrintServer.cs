@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace System.Printing
 {
-    public class PrintQueue
+    public class PrintQueue : IDisposable
     {
         internal PrintQueue(string name)
         {
@@ -12,9 +12,16 @@ namespace System.Printing
         }
 
         public string FullName { get; private set; }
+
+        /// <summary>
+        /// The stand-in holds nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
-    public class LocalPrintServer
+    public class LocalPrintServer : IDisposable
     {
         [DllImport("libcups.so.2")]
         private static extern IntPtr cupsGetDefault();
@@ -29,6 +36,10 @@ namespace System.Printing
                 IntPtr name = cupsGetDefault();
                 return name == IntPtr.Zero ? null : new PrintQueue(Marshal.PtrToStringAnsi(name));
             }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

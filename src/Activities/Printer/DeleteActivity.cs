@@ -16,9 +16,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
     public class DeleteActivity : ActivityInfo
     {
         /// <summary>
-        /// The resource is formatted with string.Format first and the result passed to AppendFormat
-        /// as a format string. A printer name containing braces would then be parsed as a
-        /// placeholder and could throw.
+        /// The resource is formatted with the printer name, which is appended as it is.
         /// </summary>
         public override void DescribeStep(DescribeStepArgs args)
         {
@@ -27,7 +25,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
             string strPrinter = binder.PrinterName;
 
             // The printer name is the only argument used.
-            stepBuilder.AppendFormat(string.Format(R.ActivitySDPrinterDelete, strPrinter));
+            stepBuilder.Append(string.Format(R.ActivitySDPrinterDelete, strPrinter));
         }
     }
 }

@@ -28,11 +28,11 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
             // dataset is argument one.
             if (!string.IsNullOrEmpty(binder.Dataset))
             {
-                stepBuilder.AppendFormat(string.Format(R.ActivitySDPrinterGetPrinterAll, binder.ResultVariable, binder.Dataset));
+                stepBuilder.Append(string.Format(R.ActivitySDPrinterGetPrinterAll, binder.ResultVariable, binder.Dataset));
             }
             else
             {
-                stepBuilder.AppendFormat(string.Format(R.ActivitySDPrinterGet, binder.ResultVariable));
+                stepBuilder.Append(string.Format(R.ActivitySDPrinterGet, binder.ResultVariable));
             }
         }
     }

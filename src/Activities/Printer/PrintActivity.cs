@@ -38,7 +38,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
                 // printer will be used.
                 if (binder.PrinterType == PrinterType.Document)
                 {
-                    stepBuilder.AppendFormat(string.Format(R.ActivitySDPrinterPrint, binder.Document));
+                    stepBuilder.Append(string.Format(R.ActivitySDPrinterPrint, binder.Document));
                     if (binder.PrintOnType == PrintOnType.Default)
                     {
                         // Reading the default queue can throw, for example when no default is set.
@@ -46,12 +46,14 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
                         // step never fails.
                         try
                         {
-                            LocalPrintServer printServer = new LocalPrintServer();
-                            PrintQueue queue = printServer.DefaultPrintQueue;
-                            // The queue's full name is what the summary shows for the default
-                            // printer.
-                            strPrinter = queue.FullName;
-                            stepBuilder.AppendFormat(string.Format(R.ActivitySDdefaultprinter, strPrinter));
+                            using (LocalPrintServer printServer = new LocalPrintServer())
+                            using (PrintQueue queue = printServer.DefaultPrintQueue)
+                            {
+                                // The queue's full name is what the summary shows for the default
+                                // printer.
+                                strPrinter = queue.FullName;
+                                stepBuilder.Append(string.Format(R.ActivitySDdefaultprinter, strPrinter));
+                            }
                         }
                         catch (Exception)
                         {
@@ -60,7 +62,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
                     }
                     if (binder.PrintOnType == PrintOnType.Specific)
                     {
-                        stepBuilder.AppendFormat(string.Format(R.ActivitySDspecificprinter, binder.SpecificPrinter));
+                        stepBuilder.Append(string.Format(R.ActivitySDspecificprinter, binder.SpecificPrinter));
                     }
                     if (binder.PrintOnType == PrintOnType.All)
                     {
@@ -71,7 +73,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
                 // sentence.
                 if (binder.PrinterType == PrinterType.URL)
                 {
-                    stepBuilder.AppendFormat(string.Format(R.ActivitySDPrinterPrintUrl, binder.URL));
+                    stepBuilder.Append(string.Format(R.ActivitySDPrinterPrintUrl, binder.URL));
                 }
 
             }

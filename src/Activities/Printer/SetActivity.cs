@@ -25,9 +25,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Printer
             StringBuilder stepBuilder = args.Builder;
             SetBinder binder = (SetBinder)args.Binder;
             string strPrinter = binder.PrinterName;
-            // The already formatted text is reused as a format string, so braces in the printer
-            // name would be read as placeholders.
-            stepBuilder.AppendFormat(string.Format(R.ActivitySDPrinterSet, strPrinter));
+            stepBuilder.Append(string.Format(R.ActivitySDPrinterSet, strPrinter));
         }
 
          
