@@ -169,8 +169,10 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             }
             // A nonzero WMI status is a failure: 2 is access denied.
             uint result = (uint)outParams["ReturnValue"];
+            if (2 == result)
+                throw new ActivityException(E.ProcessAccessDenied, Resources.Plugins.SystemPlugin.R.ErrorProcAccessDenied);
             if (0 != result)
-                throw new ActivityException(2 == result ? E.ProcessAccessDenied : E.ProcessError, 2 == result ? Resources.Plugins.SystemPlugin.R.ErrorProcAccessDenied : Resources.Plugins.SystemPlugin.R.ErrorProcInfoError);
+                throw new ActivityException(E.ProcessError, Resources.Plugins.SystemPlugin.R.ErrorProcInfoError);
             return result;
 		}
 
