@@ -71,13 +71,13 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
                 manager.SetProcessPriority(name, ProcessPriority.AboveNormal);
                 Assert.Equal(ProcessPriorityClass.AboveNormal, Process.GetProcessById(id).PriorityClass);
                 if (remote)
-                    Assert.Equal((int)E.ProcessError, Assert.Throws<ActivityException>(() => manager.SetProcessAffinity(name, "0x1")).Code);
+                    Assert.Equal((int)ProcessesError.ProcessError, Assert.Throws<ActivityException>(() => manager.SetProcessAffinity(name, "0x1")).Code);
                 else
                     manager.SetProcessAffinity(name, "1");
 
                 manager.EndProcesses(name + ".bin", true);
                 Assert.True(Ended(id));
-                Assert.Equal((int)E.ProcessNotFound, Assert.Throws<ActivityException>(() => manager.EndProcesses(name, false)).Code);
+                Assert.Equal((int)ProcessesError.ProcessNotFound, Assert.Throws<ActivityException>(() => manager.EndProcesses(name, false)).Code);
             }
         }
 
@@ -94,10 +94,10 @@ namespace BelveNex.Plugins.SystemPlugin.Tests
                 foreach (string pattern in new[] { name, name + ".bin", name.Substring(0, 4) + "*", name + ".b?n" })
                     manager.SetProcessPriority(pattern, ProcessPriority.Idle);
                 Assert.Equal(ProcessPriorityClass.Idle, Process.GetProcessById(second).PriorityClass);
-                Assert.Equal((int)E.ProcessNotFound, Assert.Throws<ActivityException>(() => manager.SetProcessPriority(name + ".exe", ProcessPriority.Normal)).Code);
+                Assert.Equal((int)ProcessesError.ProcessNotFound, Assert.Throws<ActivityException>(() => manager.SetProcessPriority(name + ".exe", ProcessPriority.Normal)).Code);
 
                 foreach (string affinity in new[] { "zz", "0x" })
-                    Assert.Equal((int)E.AffinityNotValid, Assert.Throws<ActivityException>(() => manager.SetProcessAffinity(name, affinity)).Code);
+                    Assert.Equal((int)ProcessesError.AffinityNotValid, Assert.Throws<ActivityException>(() => manager.SetProcessAffinity(name, affinity)).Code);
                 manager.SetProcessAffinity(name, "0xFF");
 
                 manager.EndProcesses(name, false);

@@ -42,9 +42,9 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
 			exceptions.Add(new VariableNotFoundException());
 			exceptions.Add(new VariableUpdateException());
 			exceptions.Add(new DatasetPopulationException());
-			exceptions.Add(new ActivityException(BelveNex.Plugins.SystemPlugin.Actions.Processes.E.ProcessError, R.ErrorProcInfoError));
-			exceptions.Add(new ActivityException(Processes.E.ProcessAccessDenied, R.ErrorProcAccessDenied));
-			exceptions.Add(new ActivityException(BelveNex.Plugins.SystemPlugin.Actions.Processes.E.ProcessNotFound, R.ErrorProcNotFound));
+			exceptions.Add(new ActivityException(ProcessesError.ProcessError, R.ErrorProcInfoError));
+			exceptions.Add(new ActivityException(ProcessesError.ProcessAccessDenied, R.ErrorProcAccessDenied));
+			exceptions.Add(new ActivityException(ProcessesError.ProcessNotFound, R.ErrorProcNotFound));
 			// Borrows a Run error code, so the create activity can report a missing file with the
 			// same code as the run action.
 			exceptions.Add(new ActivityException(RunError.CannotFindFile, R.ErrorRunCannotFindFile));

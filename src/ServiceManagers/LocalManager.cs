@@ -650,7 +650,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                             // Access denied becomes ProcessAccessDenied. Any other Win32 error is
                             // rethrown unchanged, and proc is still disposed.
                             if (e.NativeErrorCode == ERROR_ACCESS_DENIED)
-                                throw new ActivityException(E.ProcessAccessDenied, R.ErrorProcAccessDenied);
+                                throw new ActivityException(ProcessesError.ProcessAccessDenied, R.ErrorProcAccessDenied);
 
                             throw;
                         }

@@ -163,16 +163,16 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             {
                 //if process not found
                 if (ManagementStatus.NotFound == managementException.ErrorCode)
-                    throw new ActivityException(E.ProcessNotFound, Resources.Plugins.SystemPlugin.R.ErrorProcNotFound);
+                    throw new ActivityException(ProcessesError.ProcessNotFound, Resources.Plugins.SystemPlugin.R.ErrorProcNotFound);
 
                 throw;
             }
             // A nonzero WMI status is a failure: 2 is access denied.
             uint result = (uint)outParams["ReturnValue"];
             if (2 == result)
-                throw new ActivityException(E.ProcessAccessDenied, Resources.Plugins.SystemPlugin.R.ErrorProcAccessDenied);
+                throw new ActivityException(ProcessesError.ProcessAccessDenied, Resources.Plugins.SystemPlugin.R.ErrorProcAccessDenied);
             if (0 != result)
-                throw new ActivityException(E.ProcessError, Resources.Plugins.SystemPlugin.R.ErrorProcInfoError);
+                throw new ActivityException(ProcessesError.ProcessError, Resources.Plugins.SystemPlugin.R.ErrorProcInfoError);
             return result;
 		}
 
@@ -285,7 +285,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
                 // Zero matches is reported as process not found; only the first result is
                 // returned.
                 if (results.Count <= 0)
-                    throw new ActivityException(E.ProcessNotFound, Resources.Plugins.SystemPlugin.R.ErrorProcNotFound);
+                    throw new ActivityException(ProcessesError.ProcessNotFound, Resources.Plugins.SystemPlugin.R.ErrorProcNotFound);
 
                 foreach (ManagementObject result in results)
                 {
@@ -447,7 +447,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
 		protected override void SetActualProcessAffinity(int affinity, params int[] processes)
 		{
 			// Affinity always fails remotely with an ActivityException.
-			throw new ActivityException(E.ProcessError, Resources.Plugins.SystemPlugin.R.ErrorAffinityCantBeSetRemotely);
+			throw new ActivityException(ProcessesError.ProcessError, Resources.Plugins.SystemPlugin.R.ErrorAffinityCantBeSetRemotely);
 		}
 
 		protected override void SetProcessPriority(ProcessPriority priority, params int[] processes)
@@ -486,7 +486,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             {
                 //if process not found
                 if (ManagementStatus.NotFound == managementException.ErrorCode)
-                    throw new ActivityException(E.ProcessNotFound, Resources.Plugins.SystemPlugin.R.ErrorProcNotFound);
+                    throw new ActivityException(ProcessesError.ProcessNotFound, Resources.Plugins.SystemPlugin.R.ErrorProcNotFound);
 
                 throw;
             }

@@ -92,7 +92,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
         {
             int[] ids = GetProcessesByName(processName);
             if (ids.Length == 0)
-                throw new ActivityException(E.ProcessNotFound, R.ErrorProcNotFound);
+                throw new ActivityException(ProcessesError.ProcessNotFound, R.ErrorProcNotFound);
             return ids;
         }
 
@@ -115,7 +115,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             bool hex = affinity != null && affinity.StartsWith("0x", StringComparison.OrdinalIgnoreCase);
             if (!(hex ? int.TryParse(affinity.Substring(2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out mask)
                       : int.TryParse(affinity, NumberStyles.None, CultureInfo.InvariantCulture, out mask)))
-                throw new ActivityException(E.AffinityNotValid, R.ErrorAffinityNotValid);
+                throw new ActivityException(ProcessesError.AffinityNotValid, R.ErrorAffinityNotValid);
             SetActualProcessAffinity(mask, FindProcesses(processName));
         }
 

@@ -3,7 +3,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
     /// <summary>
     /// System Time Errors
     /// </summary>
-    public enum SystmeTimeError
+    public enum SystemTimeError
     {
         /// <summary>
         /// Server does not respond

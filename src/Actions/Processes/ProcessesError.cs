@@ -1,9 +1,9 @@
 namespace BelveNex.Plugins.SystemPlugin.Actions.Processes
 {
     /// <summary>
-    /// Enumbraiton of error messages for Processes plugins.
+    /// Enumeration of error messages for Processes plugins.
     /// </summary>
-    public enum E
+    public enum ProcessesError
     {
         /// <summary>
         /// Process error.
