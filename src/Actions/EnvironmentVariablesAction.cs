@@ -20,10 +20,10 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
         public override void DeclareExceptions(IList<BelveNexException> exceptions)
         {
             base.DeclareExceptions(exceptions);
-            exceptions.Add(new ActivityException((IConvertible)EnvironmentVariablesError.EnvironmentError, R.ErrorEnvironmentError));
-            exceptions.Add(new ActivityException((IConvertible)EnvironmentVariablesError.EnvironmentVariableExists, R.ErrorEnvironmentVariableExists));
-            exceptions.Add(new ActivityException((IConvertible)EnvironmentVariablesError.EnvironmentVariableNotFound, R.ErrorEnvironmentVariableNotFound));
-            exceptions.Add(new ActivityException((IConvertible)EnvironmentVariablesError.InvalidScope, R.ErrorEnvironmentVariableInvalidScope));
+            exceptions.Add(new ActivityException(EnvironmentVariablesError.EnvironmentError, R.ErrorEnvironmentError));
+            exceptions.Add(new ActivityException(EnvironmentVariablesError.EnvironmentVariableExists, R.ErrorEnvironmentVariableExists));
+            exceptions.Add(new ActivityException(EnvironmentVariablesError.EnvironmentVariableNotFound, R.ErrorEnvironmentVariableNotFound));
+            exceptions.Add(new ActivityException(EnvironmentVariablesError.InvalidScope, R.ErrorEnvironmentVariableInvalidScope));
         }
 
         /// <summary>

@@ -30,27 +30,27 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
         public override void DeclareExceptions(IList<BelveNexException> exceptions)
         {
             base.DeclareExceptions(exceptions);
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.ServiceNotFound, R.ErrorServiceNotFound));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotStart, R.ErrorCannotStart));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotStop, R.ErrorCannotStop));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotPause, R.ErrorCannotPause));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotResume, R.ErrorCannotResume));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotRemove, R.ErrorCannotRemove));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.AccessDenied, R.ErrorAccessDenied));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.DuplicateServiceName, R.ErrorDuplicateServiceName));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.ServiceExists, R.ErrorServiceExists));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.ServiceDisabled, R.ErrorServiceDisabled));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.TimedOut, R.ErrorTimedOut));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.WinApiError, R.ErrorWinApiError));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.StatusQueryFailed, R.ErrorStatusQueryFailed));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotOpenScm, R.ErrorCannotOpenScm));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotOpenService, R.ErrorCannotOpenService));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotRemote, R.ErrorCannotRemote));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.CannotInstall, R.ErrorCannotInstall));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.InvalidServiceAccount, R.ErrorServiceAccountInvalid));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.InvalidServiceType, R.ErrorServiceTypeInvalid));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.InvalidRunType, R.ErrorServiceRunTypeInvalid));
-            exceptions.Add(new ActivityException((IConvertible)ServicesError.InvalidErrorSeverityType, R.ErrorServiceErrorSeverityInvalid));
+            exceptions.Add(new ActivityException(ServicesError.ServiceNotFound, R.ErrorServiceNotFound));
+            exceptions.Add(new ActivityException(ServicesError.CannotStart, R.ErrorCannotStart));
+            exceptions.Add(new ActivityException(ServicesError.CannotStop, R.ErrorCannotStop));
+            exceptions.Add(new ActivityException(ServicesError.CannotPause, R.ErrorCannotPause));
+            exceptions.Add(new ActivityException(ServicesError.CannotResume, R.ErrorCannotResume));
+            exceptions.Add(new ActivityException(ServicesError.CannotRemove, R.ErrorCannotRemove));
+            exceptions.Add(new ActivityException(ServicesError.AccessDenied, R.ErrorAccessDenied));
+            exceptions.Add(new ActivityException(ServicesError.DuplicateServiceName, R.ErrorDuplicateServiceName));
+            exceptions.Add(new ActivityException(ServicesError.ServiceExists, R.ErrorServiceExists));
+            exceptions.Add(new ActivityException(ServicesError.ServiceDisabled, R.ErrorServiceDisabled));
+            exceptions.Add(new ActivityException(ServicesError.TimedOut, R.ErrorTimedOut));
+            exceptions.Add(new ActivityException(ServicesError.WinApiError, R.ErrorWinApiError));
+            exceptions.Add(new ActivityException(ServicesError.StatusQueryFailed, R.ErrorStatusQueryFailed));
+            exceptions.Add(new ActivityException(ServicesError.CannotOpenScm, R.ErrorCannotOpenScm));
+            exceptions.Add(new ActivityException(ServicesError.CannotOpenService, R.ErrorCannotOpenService));
+            exceptions.Add(new ActivityException(ServicesError.CannotRemote, R.ErrorCannotRemote));
+            exceptions.Add(new ActivityException(ServicesError.CannotInstall, R.ErrorCannotInstall));
+            exceptions.Add(new ActivityException(ServicesError.InvalidServiceAccount, R.ErrorServiceAccountInvalid));
+            exceptions.Add(new ActivityException(ServicesError.InvalidServiceType, R.ErrorServiceTypeInvalid));
+            exceptions.Add(new ActivityException(ServicesError.InvalidRunType, R.ErrorServiceRunTypeInvalid));
+            exceptions.Add(new ActivityException(ServicesError.InvalidErrorSeverityType, R.ErrorServiceErrorSeverityInvalid));
         }
 
         /// <summary>

@@ -46,23 +46,23 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
             string strKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + commandLine;
             try
             {
-                string subKey1;
-                if ((subKey1 = Registry.LocalMachine.GetDefaultValue(strKey) as string) != null && File.Exists(subKey1))
-                    return subKey1;
+                string appPath;
+                if ((appPath = Registry.LocalMachine.GetDefaultValue(strKey) as string) != null && File.Exists(appPath))
+                    return appPath;
             }
             catch
             {
             }
             try
             {
-                string subKey2;
-                if ((subKey2 = Registry.CurrentUser.GetDefaultValue(strKey) as string) != null && File.Exists(subKey2))
-                    return subKey2;
+                string appPath;
+                if ((appPath = Registry.CurrentUser.GetDefaultValue(strKey) as string) != null && File.Exists(appPath))
+                    return appPath;
             }
             catch
             {
             }
-            return (string)null;
+            return null;
         }
 
         /// <summary>
@@ -73,29 +73,26 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
         private static string FindAppByPath(string commandLine, string workingDirectory)
         {
             if (Path.IsPathRooted(commandLine))
-                return File.Exists(commandLine) ? commandLine : (string)null;
-            List<string> stringList = new List<string>();
-            stringList.AddRange((IEnumerable<string>)(Environment.GetEnvironmentVariable("PATH") ?? string.Empty).Split(new char[1]
-      {
-        ';'
-      }, StringSplitOptions.RemoveEmptyEntries));
+                return File.Exists(commandLine) ? commandLine : null;
+            List<string> directories = new List<string>();
+            directories.AddRange((Environment.GetEnvironmentVariable("PATH") ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
             if (workingDirectory != null)
-                stringList.Add(workingDirectory);
-            foreach (string path1 in stringList)
+                directories.Add(workingDirectory);
+            foreach (string directory in directories)
             {
                 // A malformed PATH entry can make Path.Combine throw, so that entry is skipped
                 // instead of aborting the search.
                 try
                 {
-                    string str = Path.Combine(path1, commandLine);
-                    if (File.Exists(str))
-                        return str;
+                    string path = Path.Combine(directory, commandLine);
+                    if (File.Exists(path))
+                        return path;
                 }
                 catch
                 {
                 }
             }
-            return (string)null;
+            return null;
         }
 
         /// <summary>
@@ -107,7 +104,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
             string appByPath;
             if ((appByPath = CommandLine.FindAppByPath(commandLine, workingDirectory)) != null)
                 return appByPath;
-            return (appByPath = CommandLine.FindAppByRegistry(commandLine, workingDirectory)) == null ? (string)null : appByPath;
+            return CommandLine.FindAppByRegistry(commandLine, workingDirectory);
         }
 
         /// <summary>
@@ -127,7 +124,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
         {
             command = command.Trim();
             parameter = parameter.Trim();
-            string[] strArray = new string[10]
+            string[] placeholders = new string[10]
       {
         "%1",
         "%2",
@@ -140,26 +137,26 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
         "%9",
         "%L"
       };
-            foreach (string str in strArray)
+            foreach (string placeholder in placeholders)
             {
-                int length;
-                if ((length = command.IndexOf(str, StringComparison.InvariantCultureIgnoreCase)) >= 0)
+                int index;
+                if ((index = command.IndexOf(placeholder, StringComparison.InvariantCultureIgnoreCase)) >= 0)
                 {
                     // With an empty parameter, a quoted placeholder such as "%1" is removed along
                     // with its quotes (4 characters), so no empty "" argument is left behind.
-                    if (string.IsNullOrEmpty(parameter) && command.IndexOf("\"" + str + "\"", StringComparison.InvariantCultureIgnoreCase) == length - 1)
+                    if (string.IsNullOrEmpty(parameter) && command.IndexOf("\"" + placeholder + "\"", StringComparison.InvariantCultureIgnoreCase) == index - 1)
                     {
-                        command = command.Remove(length - 1, 4);
+                        command = command.Remove(index - 1, 4);
                     }
                     else
                     {
                         // If the parameter is already quoted and the placeholder sits inside
                         // quotes, the parameter's own quotes are dropped to avoid doubling them.
                         // For example, "%1" with "a b" becomes "a b", not ""a b"".
-                        if (!string.IsNullOrEmpty(parameter) && parameter.StartsWith("\"") && (parameter.EndsWith("\"") && command.IndexOf("\"" + str + "\"", StringComparison.InvariantCultureIgnoreCase) == length - 1))
+                        if (!string.IsNullOrEmpty(parameter) && parameter.StartsWith("\"") && (parameter.EndsWith("\"") && command.IndexOf("\"" + placeholder + "\"", StringComparison.InvariantCultureIgnoreCase) == index - 1))
                             parameter = parameter.Substring(1, Math.Max(parameter.Length - 2, 0));
-                        command = command.Remove(length, 2);
-                        command = command.Insert(length, parameter);
+                        command = command.Remove(index, 2);
+                        command = command.Insert(index, parameter);
                     }
                     return command;
                 }
@@ -174,106 +171,102 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
         /// </summary>
         private static string GetDocumentCommandLine(string document, string workingDirectory)
         {
-            string str1 = (string)null;
+            string openCommand = null;
             document = CommandLine.Unquote(document.Trim());
             // For a web link, the .html handler is read directly or through its ProgID, because an
             // address has no usable file extension.
             if (document.StartsWith("http:") || document.StartsWith("https:"))
             {
-                string defaultValue1;
-                string defaultValue2;
-                if ((defaultValue1 = Registry.ClassesRoot.GetDefaultValue(@".html\shell\open\command") as string) != null)
-                    str1 = defaultValue1;
-                else if ((defaultValue2 = Registry.ClassesRoot.GetDefaultValue(".html") as string) != null && (defaultValue1 = Registry.ClassesRoot.GetDefaultValue(defaultValue2 + "\\shell\\open\\command") as string) != null)
-                    str1 = defaultValue1;
+                string command;
+                string progId;
+                if ((command = Registry.ClassesRoot.GetDefaultValue(@".html\shell\open\command") as string) != null)
+                    openCommand = command;
+                else if ((progId = Registry.ClassesRoot.GetDefaultValue(".html") as string) != null && (command = Registry.ClassesRoot.GetDefaultValue(progId + "\\shell\\open\\command") as string) != null)
+                    openCommand = command;
             }
-            if (str1 == null)
+            if (openCommand == null)
             {
-                string path;
+                string extension;
                 try
                 {
                     // GetExtension throws on invalid path characters. That case is treated as
                     // having no extension.
-                    path = Path.GetExtension(document);
+                    extension = Path.GetExtension(document);
                 }
                 catch
                 {
-                    path = (string)null;
+                    extension = null;
                 }
-                if (!string.IsNullOrEmpty(path))
+                if (!string.IsNullOrEmpty(extension))
                 {
-                    string subKey1 = path + "\\shell\\open\\command";
-                    string defaultValue1;
-                    if ((defaultValue1 = Registry.ClassesRoot.GetDefaultValue(subKey1) as string) != null)
+                    string command;
+                    if ((command = Registry.ClassesRoot.GetDefaultValue(extension + "\\shell\\open\\command") as string) != null)
                     {
-                        str1 = defaultValue1;
+                        openCommand = command;
                     }
                     else
                     {
-                        string subKey2 = path;
-                        string defaultValue2;
-                        if ((defaultValue2 = Registry.ClassesRoot.GetDefaultValue(subKey2) as string) != null)
+                        string progId;
+                        if ((progId = Registry.ClassesRoot.GetDefaultValue(extension) as string) != null)
                         {
-                            string subKey3 = defaultValue2 + "\\shell\\open\\command";
-                            string defaultValue4;
-                            if ((defaultValue4 = Registry.ClassesRoot.GetDefaultValue(subKey3) as string) != null)
-                                str1 = defaultValue4;
+                            if ((command = Registry.ClassesRoot.GetDefaultValue(progId + "\\shell\\open\\command") as string) != null)
+                                openCommand = command;
                         }
                     }
                 }
             }
-            if (str1 == null)
+            if (openCommand == null)
             {
                 StringBuilder lpResult = new StringBuilder(1024);
                 // FindExecutable returns a value above 32 on success. Smaller values are error
                 // codes.
                 if ((long)CommandLine.FindExecutable(document, workingDirectory, lpResult) >= 32L && lpResult.Length > 0)
-                    str1 = lpResult.ToString();
+                    openCommand = lpResult.ToString();
             }
-            if (string.IsNullOrEmpty(str1))
+            if (string.IsNullOrEmpty(openCommand))
                 throw new ActivityException(RunError.CannotFindFile, R.ErrorRunCannotFindFile);
-            string str2 = Environment.ExpandEnvironmentVariables(str1);
+            string commandLine = Environment.ExpandEnvironmentVariables(openCommand);
             // The checks use > 0 rather than >= 0, so a program name at the very start of the
             // command does not trigger these removals.
-            if (str2.IndexOf("winword", StringComparison.InvariantCultureIgnoreCase) > 0)
+            if (commandLine.IndexOf("winword", StringComparison.InvariantCultureIgnoreCase) > 0)
             {
-                string per;
-                int num;
-                if ((num = str2.IndexOf(per = "/n", StringComparison.InvariantCultureIgnoreCase)) > -1)
-                    str2 = str2.Remove(num, per.Length);
+                string option;
+                int index;
+                if ((index = commandLine.IndexOf(option = "/n", StringComparison.InvariantCultureIgnoreCase)) > -1)
+                    commandLine = commandLine.Remove(index, option.Length);
             }
-            if (str2.IndexOf("msaccess", StringComparison.InvariantCultureIgnoreCase) > 0)
+            if (commandLine.IndexOf("msaccess", StringComparison.InvariantCultureIgnoreCase) > 0)
             {
-                string per;
-                int num;
-                if ((num = str2.IndexOf(per = "/nostartup", StringComparison.InvariantCultureIgnoreCase)) > -1)
-                    str2 = str2.Remove(num, per.Length);
+                string option;
+                int index;
+                if ((index = commandLine.IndexOf(option = "/nostartup", StringComparison.InvariantCultureIgnoreCase)) > -1)
+                    commandLine = commandLine.Remove(index, option.Length);
             }
-            if (str2.IndexOf("excel", StringComparison.InvariantCultureIgnoreCase) > 0)
+            if (commandLine.IndexOf("excel", StringComparison.InvariantCultureIgnoreCase) > 0)
             {
-                string per;
-                int num;
-                if ((num = str2.IndexOf(per = "/e", StringComparison.InvariantCultureIgnoreCase)) > -1)
-                    str2 = str2.Remove(num, per.Length);
+                string option;
+                int index;
+                if ((index = commandLine.IndexOf(option = "/e", StringComparison.InvariantCultureIgnoreCase)) > -1)
+                    commandLine = commandLine.Remove(index, option.Length);
             }
             // Wraps the whole command in quotes only when it starts with hypertrm.exe and also has
             // a quote at position 0 and a space. Both position-0 tests must hold at once.
-            if (str2.IndexOf("hypertrm.exe", StringComparison.InvariantCultureIgnoreCase) == 0 && str2.IndexOf("\"") == 0 && str2.IndexOf(" ") > 0)
-                str2 = "\"" + str2 + "\"";
+            if (commandLine.IndexOf("hypertrm.exe", StringComparison.InvariantCultureIgnoreCase) == 0 && commandLine.IndexOf("\"") == 0 && commandLine.IndexOf(" ") > 0)
+                commandLine = "\"" + commandLine + "\"";
             // A command without placeholders gets the document appended. Otherwise the first
             // placeholder receives the document and any remaining ones are cleared with empty
             // strings.
-            if (!CommandLine.AnyParameters(str2))
+            if (!CommandLine.AnyParameters(commandLine))
             {
-                str2 = str2 + " " + document;
+                commandLine = commandLine + " " + document;
             }
             else
             {
-                str2 = CommandLine.ReplaceParameter(str2, document);
-                while (CommandLine.AnyParameters(str2))
-                    str2 = CommandLine.ReplaceParameter(str2, "");
+                commandLine = CommandLine.ReplaceParameter(commandLine, document);
+                while (CommandLine.AnyParameters(commandLine))
+                    commandLine = CommandLine.ReplaceParameter(commandLine, "");
             }
-            return str2;
+            return commandLine;
         }
 
         /// <summary>
@@ -283,8 +276,8 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
         /// </summary>
         public CommandLine(string commandLine, string workingDirectory, bool asDocument)
         {
-            string str7;
-            string command;
+            string filePath;
+            string arguments;
             
             //try to look for .exe, .bat or .com in a fast and effective way.
             int ifrom = 0;
@@ -328,15 +321,15 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
                 Match match = Regex.Match(commandLine, "\\.((exe( |\"|$))|(dll( |\"|$))|(bat( |\"|$))|(com( |\"|$)))", RegexOptions.IgnoreCase);
                 if (match.Success)
                 {
-                    str7 = CommandLine.Unquote(commandLine.Substring(0, match.Index + match.Length));
-                    command = commandLine.Substring(match.Index + match.Length).Trim();
+                    filePath = CommandLine.Unquote(commandLine.Substring(0, match.Index + match.Length));
+                    arguments = commandLine.Substring(match.Index + match.Length).Trim();
                     // Only relative names are resolved. A rooted path is kept as written even if
                     // it does not exist.
-                    if (!Path.IsPathRooted(str7))
+                    if (!Path.IsPathRooted(filePath))
                     {
-                        string str2;
-                        if ((str2 = CommandLine.GetExecutablePath(str7, workingDirectory)) != null)
-                            str7 = str2;
+                        string executablePath;
+                        if ((executablePath = CommandLine.GetExecutablePath(filePath, workingDirectory)) != null)
+                            filePath = executablePath;
                     }
                 }
                 else
@@ -372,27 +365,27 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
                     // In this branch Arguments is null rather than empty.
                     if (!asDocument)
                     {
-                        string commandLine1 = CommandLine.GetDocumentCommandLine(commandLine, workingDirectory);
-                        Match match1 = Regex.Match(commandLine1, "\\.((exe( |\"|$))|(dll( |\"|$))|(bat( |\"|$))|(com( |\"|$)))", RegexOptions.IgnoreCase);
-                        if (match1.Success)
+                        string documentCommandLine = CommandLine.GetDocumentCommandLine(commandLine, workingDirectory);
+                        Match documentMatch = Regex.Match(documentCommandLine, "\\.((exe( |\"|$))|(dll( |\"|$))|(bat( |\"|$))|(com( |\"|$)))", RegexOptions.IgnoreCase);
+                        if (documentMatch.Success)
                         {
-                            str7 = CommandLine.Unquote(commandLine1.Substring(0, match1.Index + match1.Length));
-                            command = commandLine1.Substring(match1.Index + match1.Length).Trim();
+                            filePath = CommandLine.Unquote(documentCommandLine.Substring(0, documentMatch.Index + documentMatch.Length));
+                            arguments = documentCommandLine.Substring(documentMatch.Index + documentMatch.Length).Trim();
                         }
                         else
                         {
-                            str7 = commandLine1;
-                            command = (string)null;
+                            filePath = documentCommandLine;
+                            arguments = null;
                         }
                     }
                     else
                     {
-                        str7 = commandLine;
-                        command = (string)null;
+                        filePath = commandLine;
+                        arguments = null;
                     }
                 }
-                FilePath = str7;
-                Arguments = command;
+                FilePath = filePath;
+                Arguments = arguments;
             }
         }
 

@@ -19,7 +19,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Clipboard
             GetBinder getBinder = (GetBinder)args.Binder;
             // The formatted text is passed to AppendFormat as a format string, so any braces in
             // the variable name would be parsed again.
-            builder.AppendFormat(string.Format(R.ActivitySDClipboardGet, (object)getBinder.ResultVariable));
+            builder.AppendFormat(string.Format(R.ActivitySDClipboardGet, getBinder.ResultVariable));
         }
     }
 }

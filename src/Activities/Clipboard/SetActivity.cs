@@ -18,7 +18,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Clipboard
             StringBuilder builder = args.Builder;
             SetBinder setBinder = (SetBinder)args.Binder;
             // Uses Append, so braces in the message are kept literally.
-            builder.Append(string.Format(R.ActivitySDClipboardSet, (object)setBinder.Message));
+            builder.Append(string.Format(R.ActivitySDClipboardSet, setBinder.Message));
         }
     }
 }

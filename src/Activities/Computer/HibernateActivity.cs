@@ -45,12 +45,12 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Computer
             {
                 // Converts the wake time from 24-hour to 12-hour form, e.g. 13:05:09 gives
                 // "1:05:09 PM" and 00:30:00 gives "12:30:00 AM".
-                var Timerger = binder.ExpressionValueTime;
-                string mernig = "AM";
-                int hour = Convert.ToInt32(Timerger.Value.Hour.ToString("D2"));
+                var wakeTime = binder.ExpressionValueTime;
+                string meridiem = "AM";
+                int hour = Convert.ToInt32(wakeTime.Value.Hour.ToString("D2"));
                 if (hour >= 12)
                 {
-                    mernig = "PM";
+                    meridiem = "PM";
                     hour = hour - 12;
                 }
                 // Hour 0, reached from midnight or from noon after subtracting 12, is shown as 12.
@@ -59,7 +59,7 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Computer
                     hour = 12;
                 }
 
-                time = hour.ToString() + ":" + Timerger.Value.Minute.ToString("D2") + ":" + Timerger.Value.Second.ToString("D2") + " " + mernig;
+                time = hour.ToString() + ":" + wakeTime.Value.Minute.ToString("D2") + ":" + wakeTime.Value.Second.ToString("D2") + " " + meridiem;
                 // When the step is set to be ignored, the wake-time text takes a different
                 // wording.
                 if (binder.IsStepIgnore)

@@ -19,35 +19,35 @@ namespace BelveNex.Plugins.SystemPlugin.Activities.Computer
         {
             StringBuilder builder = args.Builder;
             SuspendBinder binder = (SuspendBinder)args.Binder;
-            string str = string.Empty;
+            string time = string.Empty;
             builder.AppendFormat(R.ActivitySuspend);
             if (binder.TimePickerType == TimePickerType.Delay)
             {
-                builder.AppendFormat(string.Format(R.ActivitySDSuspendTime, (object)binder.Time, (object)binder.Measure.ToString()));
+                builder.AppendFormat(string.Format(R.ActivitySDSuspendTime, binder.Time, binder.Measure.ToString()));
             }
             if (binder.TimePickerType == TimePickerType.Time)
             {
                 // Assumes ExpressionValueTime has a value whenever the picker type is Time.
                 // Reading .Value on an empty value throws.
                 DateTime? expressionValueTime = binder.ExpressionValueTime;
-                string str1 = "AM";
+                string meridiem = "AM";
                 // Converts to a 12-hour clock. For example, 0 becomes 12 AM, 12 becomes 12 PM and
                 // 13 becomes 1 PM. Minutes and seconds keep two digits, giving something like
                 // 1:05:09 PM.
-                int int32 = Convert.ToInt32(expressionValueTime.Value.Hour.ToString("D2"));
-                if (int32 >= 12)
+                int hour = Convert.ToInt32(expressionValueTime.Value.Hour.ToString("D2"));
+                if (hour >= 12)
                 {
-                    str1 = "PM";
-                    int32 -= 12;
+                    meridiem = "PM";
+                    hour -= 12;
                 }
-                if (int32 == 0)
-                    int32 = 12;
-                str = int32.ToString() + ":" + expressionValueTime.Value.Minute.ToString("D2") + ":" + expressionValueTime.Value.Second.ToString("D2") + " " + str1;
+                if (hour == 0)
+                    hour = 12;
+                time = hour.ToString() + ":" + expressionValueTime.Value.Minute.ToString("D2") + ":" + expressionValueTime.Value.Second.ToString("D2") + " " + meridiem;
                 // The ignore variant of the wake-time text is used when IsStepIgnore is set.
                 if (binder.IsStepIgnore)
-                    builder.AppendFormat(string.Format(R.ActivitySDSuspendWakeTimeIgnore, (object)str));
+                    builder.AppendFormat(string.Format(R.ActivitySDSuspendWakeTimeIgnore, time));
                 else
-                    builder.AppendFormat(string.Format(R.ActivitySDSuspendWakeTime, (object)str));
+                    builder.AppendFormat(string.Format(R.ActivitySDSuspendWakeTime, time));
             }
             if (!binder.IsForce)
                 return;
