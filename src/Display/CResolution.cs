@@ -9,20 +9,16 @@ namespace BelveNex.Plugins.SystemPlugin.Display
         public CResolution(int Width, int Height, int bits, int freq)
         {
             Screen PrimaryScreen = Screen.PrimaryScreen;
-            int TxtWidth = Width;
-            int TxtHeight = Height;
-            int TxtBits = bits;
-            int TxtFreq = freq;
             DEVMODE1 dm = new DEVMODE1();
             dm.dmDeviceName = new String(new char[32]);
             dm.dmFormName = new String(new char[32]);
             dm.dmSize = (short)Marshal.SizeOf(dm);
             if (0 != User_32.EnumDisplaySettings(null, User_32.ENUM_CURRENT_SETTINGS, ref dm))
             {
-                dm.dmPelsWidth = TxtWidth;
-                dm.dmPelsHeight = TxtHeight;
-                dm.dmBitsPerPel = (short)TxtBits;
-                dm.dmDisplayFrequency = TxtFreq;
+                dm.dmPelsWidth = Width;
+                dm.dmPelsHeight = Height;
+                dm.dmBitsPerPel = (short)bits;
+                dm.dmDisplayFrequency = freq;
                 int iRet = User_32.ChangeDisplaySettings(ref dm, User_32.CDS_TEST);
                 if (iRet == User_32.DISP_CHANGE_FAILED)
                 {

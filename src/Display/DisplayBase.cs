@@ -15,7 +15,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
     public class DisplayBase
     {
         public static List<string> myHeight = GetHeight();
-        public static List<string> myWidht = GetWidth();
+        public static List<string> myWidth = GetWidth();
         public static List<string> myBit = GetBit();
         public static List<string> myFreq = GetFreq();
         public static List<string> mydeviceName = DeviceName();
@@ -52,7 +52,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
 
         public static IEnumerable<string> GetAllWidth()
         {
-            foreach (string item in DisplayBase.myWidht)
+            foreach (string item in DisplayBase.myWidth)
             {
                 yield return item;
             }
@@ -103,7 +103,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
 
         public static List<string> GetWidth()
         {
-            List<string> myWidht = new List<string>();
+            List<string> myWidth = new List<string>();
             DEVMODE dm = NativeMethods.CreateDevmode();
             int i = 0;
             int ret = 1;
@@ -112,11 +112,11 @@ namespace BelveNex.Plugins.SystemPlugin.Display
                 ret = GetSettings(ref dm, i++);
                 if (ret != 0 && dm.dmBitsPerPel.ToString().Equals("32"))
                 {
-                    myWidht.Add(dm.dmPelsWidth.ToString());
+                    myWidth.Add(dm.dmPelsWidth.ToString());
                 }
             }
 
-            return myWidht;
+            return myWidth;
         }
 
         public static List<string> GetBit()
@@ -132,8 +132,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
                 myBit.Add(dm.dmBitsPerPel.ToString());
             }
 
-            List<string> b = myBit.Distinct().ToList();
-            return b;
+            return myBit.Distinct().ToList();
         }
 
         public static List<string> GetFreq()
@@ -148,8 +147,7 @@ namespace BelveNex.Plugins.SystemPlugin.Display
                 myFreq.Add(dm.dmDisplayFrequency.ToString());
             }
 
-            List<string> b = myFreq.Distinct().ToList();
-            return b;
+            return myFreq.Distinct().ToList();
         }
 
         public static List<string> DeviceName()
@@ -186,27 +184,24 @@ namespace BelveNex.Plugins.SystemPlugin.Display
                 }
             }
 
-            List<string> y = deviceName.Distinct().ToList();
-            return y;
+            return deviceName.Distinct().ToList();
 
         }
 
 
         public static int TotalWidth()
         {
-            int screen = myWidht.Count;
-            return screen;
+            return myWidth.Count;
         }
 
         public static int GetSettings(ref DEVMODE dm)
         {
-            return GetSettings(ref dm, -1);
+            return GetSettings(ref dm, User_32.ENUM_CURRENT_SETTINGS);
         }
 
         public static int GetSettings(ref DEVMODE dm, int iModeNum)
         {
-            int ret = NativeMethods.EnumDisplaySettings(null, iModeNum, ref dm);
-            return ret;
+            return NativeMethods.EnumDisplaySettings(null, iModeNum, ref dm);
         }
 
         public struct DISPLAY_DEVICE

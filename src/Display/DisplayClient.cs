@@ -39,23 +39,21 @@ namespace BelveNex.Plugins.SystemPlugin.Display
 
         public static string Device()
         {
-            List<string> DN;
-            DN = DisplayBase.DeviceName();
-            if (DN.Count > 0)
-                return DN[0];
+            List<string> deviceNames = DisplayBase.DeviceName();
+            if (deviceNames.Count > 0)
+                return deviceNames[0];
             else
                 return "";
         }
 
         public static int GetSettings(ref DEVMODE dm)
         {
-            return GetSettings(ref dm, -1);
+            return GetSettings(ref dm, User_32.ENUM_CURRENT_SETTINGS);
         }
 
         public static int GetSettings(ref DEVMODE dm, int iModeNum)
         {
-            int ret = NativeMethods.EnumDisplaySettings(null, iModeNum, ref dm);
-            return ret;
+            return NativeMethods.EnumDisplaySettings(null, iModeNum, ref dm);
         }
     }
 }
