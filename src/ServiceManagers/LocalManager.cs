@@ -399,7 +399,7 @@ namespace BelveNex.Plugins.SystemPlugin.ServiceManagers
             string lpLoadOrderGroup,    // name of load ordering group
             IntPtr lpdwTagId,     // tag identifier
             string lpDependencies,  // array of dependency names
-            string lp,       // account name
+            string lpServiceStartName,       // account name
             string lpPassword  // account password
             );
 

@@ -75,11 +75,11 @@ namespace BelveNex.Plugins.SystemPlugin.Binders.Processes
          {
             // For example, name "ProcessId" looks up ParamProcessId, so the message reports
             // "PROCESSID".
-            string name1 = string.Format("Param{0}", name);
+            string fname = string.Format("Param{0}", name);
 
             Type binderType = typeof(GetInfoBinder);
 
-            System.Reflection.FieldInfo fi = binderType.GetField(name1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+            System.Reflection.FieldInfo fi = binderType.GetField(fname, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
 
             if (fi == null)
                return value;
