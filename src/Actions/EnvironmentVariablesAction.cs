@@ -31,7 +31,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
         /// </summary>
         protected override Type[] GetActivityOrder()
         {
-            return new Type[5]
+            return new Type[]
       {
         typeof (GetActivity),
         typeof (SetActivity),

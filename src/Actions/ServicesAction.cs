@@ -58,7 +58,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
         /// </summary>
         protected override Type[] GetActivityOrder()
         {
-            return new Type[8]
+            return new Type[]
       {
         typeof (StartActivity),
         typeof (StopActivity),

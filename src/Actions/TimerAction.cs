@@ -32,7 +32,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions
 
         protected override Type[] GetActivityOrder()
         {
-            return new Type[3]
+            return new Type[]
       {
         typeof (StartActivity),
         typeof (StopActivity),

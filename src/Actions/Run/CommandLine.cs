@@ -124,7 +124,7 @@ namespace BelveNex.Plugins.SystemPlugin.Actions.Run
         {
             command = command.Trim();
             parameter = parameter.Trim();
-            string[] placeholders = new string[10]
+            string[] placeholders = new string[]
       {
         "%1",
         "%2",
